@@ -210,6 +210,7 @@ namespace PerfGrid
 			dc3 = dt1.Columns.Add("Avaliable Memory (MB)");
 			dc4 = dt1.Columns.Add("Disk %");
             dc5 = dt1.Columns.Add("Remote Operating System");
+			dt1.DefaultView.AllowNew = false;
 			dataGrid1.DataSource = dt1;
 		}
 		private void timer1_Tick(object sender, System.EventArgs e)
@@ -229,6 +230,7 @@ namespace PerfGrid
                     dt1.Rows[i][3] = objPerfRow[i].GetDisk(string.Empty);
                     dt1.Rows[i][4] = objPerfRow[i].GetOperatingSystem(string.Empty);
 			}
+			dataGrid1.Invalidate();
 			if(bAlert)
 				CheckAlerts();
 
@@ -330,6 +332,7 @@ namespace PerfGrid
 			// The row starts empty and is filled on the next timer tick.
 			r=dt1.NewRow();
 			dt1.Rows.Add(r);
+			((CurrencyManager)BindingContext[dt1]).Refresh();
 			nCntr++;
 			
 		}
