@@ -26,6 +26,7 @@ namespace Rmon.Tests
 
         public void Dispose()
         {
+            // As Exit does: under Mono a tray icon disposed while shown keeps the process alive.
             Field<NotifyIcon>("notifyIcon1").Visible = false;
             form.Dispose();
         }
