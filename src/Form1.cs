@@ -245,10 +245,11 @@ namespace PerfGrid
 			for(i=0; i<nCntr;i++)
 			{
 				// A row alerts when CPU is above its limit, available memory is at or below its
-				// limit, or disk is above its limit. Values are parsed back from the grid's text.
-				if((double.Parse(dt1.Rows[i][1].ToString()) > nAlert_CPU)||
+				// limit, or disk is above its limit. Values are parsed back from the grid's text, in
+				// the U.S. English format that PerfRow writes them in.
+				if((double.Parse(dt1.Rows[i][1].ToString(), System.Globalization.CultureInfo.GetCultureInfo("en-US")) > nAlert_CPU)||
 					(double.Parse(dt1.Rows[i][2].ToString()) <= nAlert_Mem)||
-					(double.Parse(dt1.Rows[i][3].ToString()) > nAlert_Disk))
+					(double.Parse(dt1.Rows[i][3].ToString(), System.Globalization.CultureInfo.GetCultureInfo("en-US")) > nAlert_Disk))
 				{
 					Show();
                     WindowState = System.Windows.Forms.FormWindowState.Normal;
@@ -366,12 +367,19 @@ namespace PerfGrid
             if (f3.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
             {
                 MessageBox.Show(f3.textBox1.Text);
-                nAlert_CPU = int.Parse(f3.textBox1.Text);
-                nAlert_Mem = int.Parse(f3.textBox2.Text);
-                nAlert_Disk = int.Parse(f3.textBox3.Text);
-                // Alerts are only checked while this box is ticked. Each int.Parse throws on
-                // non-numeric text.
-                bAlert = f3.checkBox1.Checked;
+                // Alerts are only checked while this box is ticked. Nothing changes unless all three
+                // limits are whole numbers.
+                int nCPU, nMem, nDisk;
+                if (int.TryParse(f3.textBox1.Text, out nCPU) && int.TryParse(f3.textBox2.Text, out nMem)
+                    && int.TryParse(f3.textBox3.Text, out nDisk))
+                {
+                    nAlert_CPU = nCPU;
+                    nAlert_Mem = nMem;
+                    nAlert_Disk = nDisk;
+                    bAlert = f3.checkBox1.Checked;
+                }
+                else
+                    MessageBox.Show("Please enter whole numbers for the alert limits");
             }           
         }
     }

@@ -67,8 +67,13 @@ namespace PerfGrid
 		/// </summary>
 		public int Connect()
 		{
-			// Set a reference to Name Space in remote host.
-			if(Dns.GetHostName()==strHostName)
+			// Set a reference to Name Space in remote host. This machine, by its name in any case, as
+			// localhost or by one of its addresses, is reached without credentials, as WMI refuses
+			// them on a local connection.
+			IPAddress ipHost;
+			if(String.Compare(Dns.GetHostName(), strHostName, true)==0 || String.Compare(strHostName, "localhost", true)==0
+				|| (IPAddress.TryParse(strHostName, out ipHost) && (IPAddress.IsLoopback(ipHost)
+				|| Array.IndexOf(Dns.GetHostAddresses(Dns.GetHostName()), ipHost)>=0)))
 			{
 				mgmtScope = 
 					new ManagementScope("\\\\" + strHostName + "\\root\\cimv2");
@@ -208,6 +213,7 @@ namespace PerfGrid
 			{
 				l_Mem += (ulong)mo.Properties["AvailableMBytes"].Value;
 			}
+			moc.Dispose();
 
 			return System.Convert.ToString(l_Mem);
 		}
@@ -221,13 +227,15 @@ namespace PerfGrid
 
             // If several instances come back, the Caption of the last one wins. If none come back,
             // tOs is returned as passed in.
-            foreach (ManagementObject mOs in searcherObj.Get())
+            ManagementObjectCollection mocOs = searcherObj.Get();
+            foreach (ManagementObject mOs in mocOs)
 	            {
 		            Console.WriteLine("Value = {0}",
 			            mOs["Caption"]);
                                   
                     tOs =(string) mOs["Caption"];
 	            }
+            mocOs.Dispose();
             return System.Convert.ToString(tOs);
         }
 
@@ -245,7 +253,7 @@ namespace PerfGrid
                             op = "Windows 95";
                             break;
                         case 10:
-                            if (os.Version.Revision.ToString() == "2222A")
+                            if (os.Version.Build == 2222)
                                 op = "Windows 98 Second Edition";
                             else
                                 op = "Windows 98";

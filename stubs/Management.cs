@@ -1,7 +1,8 @@
 // Stand-in for WMI (System.Management), which does not run under Mono: it serves this machine's own
 // figures, read fresh from /proc/stat, /proc/meminfo, /proc/diskstats and /etc/os-release at each
 // Get, GetInstances and searcher Get. Only a scope whose host is this machine connects, and nothing
-// is sent over the network. The stand-in host has no accounts, so no credentials are checked.
+// is sent over the network. The stand-in host has no accounts, so no credentials are checked, but as
+// in WMI a connection to this machine refuses any user name.
 // It holds only the members that PerfGrid.PerfRow calls.
 using System.Collections.Generic;
 using System.IO;
@@ -30,16 +31,19 @@ namespace System.Management
     public class ManagementScope
     {
         private readonly string path;
+        private readonly ConnectionOptions options;
 
         public ManagementScope(string path) : this(path, null) { }
 
         public ManagementScope(string path, ConnectionOptions options)
         {
             this.path = path;
+            this.options = options;
         }
 
         /// <summary>Throws as WMI does when no server answers, unless the host in the path
-        /// ("\\host\root\cimv2") is this machine by name, localhost or one of its addresses.</summary>
+        /// ("\\host\root\cimv2") is this machine by name, localhost or one of its addresses, and as WMI
+        /// does when a user name is given for this machine.</summary>
         public void Connect()
         {
             string host = path.TrimStart('\\').Split('\\')[0];
@@ -51,6 +55,8 @@ namespace System.Management
                         .UnicastAddresses.Any(u => u.Address.Equals(address)))));
             if (!local)
                 throw new COMException("The RPC server is unavailable.", unchecked((int)0x800706BA));
+            if (options != null && !string.IsNullOrEmpty(options.Username))
+                throw new ManagementException("User credentials cannot be used for local connections");
         }
     }
 
@@ -140,8 +146,13 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : List<ManagementObject>
+    public class ManagementObjectCollection : List<ManagementObject>, IDisposable
     {
+        public void Dispose()
+        {
+            Clear();
+        }
+
         /// <summary>The one instance of a class that this machine has.</summary>
         internal static ManagementObjectCollection Of(string className)
         {

@@ -114,8 +114,8 @@ namespace Rmon.Tests
             Assert.Equal(1, Rows.Rows.Count);
             Assert.Equal("Unable to access machine. Please check user id and password", messages.Single());
 
-            for (int i = 0; i < 4; i++)
-                AddHost("localhost");
+            foreach (string host in new[] { "localhost", Dns.GetHostName().ToUpper(), "LocalHost", "127.0.0.1" })
+                AddHost(host);
             Menu("Add_Click");
             Assert.Equal(5, Rows.Rows.Count);
             Assert.StartsWith("This tool can only monitor upto 5 machines", messages.Last());
@@ -165,6 +165,10 @@ namespace Rmon.Tests
                 Assert.Equal(on, form.Visible);
             }
             Assert.True(Field<DataGrid>("dataGrid1").IsSelected(0));
+
+            Menu("SetAlerts_Click", f => { ((Form3)f).textBox1.Text = ""; ((Form3)f).checkBox1.Checked = false; });
+            Assert.Equal("Please enter whole numbers for the alert limits", messages.Last());
+            Assert.True(form.bAlert);
         }
     }
 }
