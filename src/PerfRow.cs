@@ -148,7 +148,7 @@ namespace PerfGrid
             {
                 time=(ulong)mObject_Disk.Properties["PercentDiskTime"].Value;
 
-                drpct = (decimal)time;
+                drpct = time;
                 return drpct.ToString("N", nfi);
             }
             else
@@ -236,7 +236,7 @@ namespace PerfGrid
                     tOs =(string) mOs["Caption"];
 	            }
             mocOs.Dispose();
-            return System.Convert.ToString(tOs);
+            return tOs;
         }
 
         public string Getos(string op)
