@@ -143,7 +143,7 @@ namespace PerfGrid
 		{
 			mObject_Disk.Get();
             os = GetOperatingSystem(string.Empty);
-            ulong optime,time;
+            ulong timeBase,time;
             if (os.Equals("6.0.6000")) 
             {
                 time=(ulong)mObject_Disk.Properties["PercentDiskTime"].Value;
@@ -153,20 +153,20 @@ namespace PerfGrid
             }
             else
             {
-                optime = (ulong)mObject_Disk.Properties["PercentDiskTime_Base"].Value;
+                timeBase = (ulong)mObject_Disk.Properties["PercentDiskTime_Base"].Value;
                 time = (ulong)mObject_Disk.Properties["PercentDiskTime"].Value;
                            
                 Decimal preBase = System.Convert.ToDecimal(prevBase);
                 Decimal preTime = System.Convert.ToDecimal(prevTime);
-                Decimal op = System.Convert.ToDecimal(optime);
+                Decimal newBase = System.Convert.ToDecimal(timeBase);
                 Decimal t = System.Convert.ToDecimal(time);
 
                 // The percentage is the time difference over the base difference, times 100. For
                 // example, a previous time of 500, a current time of 300, a previous base of 1000
                 // and a current base of 600 give 200*100/400 = 50. If the base has not changed,
                 // this divides by zero and throws.
-                drpct = (preTime - t) * 100 / (preBase - op);
-                prevBase = optime;
+                drpct = (preTime - t) * 100 / (preBase - newBase);
+                prevBase = timeBase;
                 prevTime = time;
 
                 return drpct.ToString("N", nfi);
@@ -184,16 +184,16 @@ namespace PerfGrid
 			ulong t = (ulong)mObject_CPU.Properties["PercentProcessorTime"].Value;
 			ulong n = (ulong)mObject_CPU.Properties["TimeStamp_Sys100NS"].Value;
 
-            Decimal powTime = System.Convert.ToDecimal(t);
-            Decimal powNano = System.Convert.ToDecimal(n);
+            Decimal newCPU = System.Convert.ToDecimal(t);
+            Decimal newNano = System.Convert.ToDecimal(n);
             Decimal oldCPU = System.Convert.ToDecimal(u_oldCPU);
             Decimal oldNano = System.Convert.ToDecimal(u_oldNano);
 
 			// The raw processor counter counts the opposite of busy time, so the ratio is taken
 			// from 1. For example, a counter change of 30 over a timestamp change of 100 gives
 			// (1-0.3)*100 = 70.00.
-			l_CPU =( 1 -((powTime-oldCPU) / 
-				(powNano-oldNano)))* 100;
+			l_CPU =( 1 -((newCPU-oldCPU) / 
+				(newNano-oldNano)))* 100;
 
 			// These samples become the baseline for the next call.
 			u_oldCPU = t;
